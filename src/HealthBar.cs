@@ -51,7 +51,7 @@ public class HealthBar : MonoBehaviour
         // truncating.
         float currentScale = this.originalScale.x * currentHealth / maxHealth;
 
-        if (currentScale > this.originalScale.x)
+        if (currentScale > healthBar.transform.localScale.x)
         {
             healthBar.GetComponent<Transform>().localScale = new Vector3(currentScale, 1, 1);
 
@@ -59,7 +59,7 @@ public class HealthBar : MonoBehaviour
             // changes by one.
             healthBar.transform.localPosition += new Vector3(0.5f, 0f, 0f);
         }
-        else if (currentScale < this.originalScale.x)
+        else if (currentScale < healthBar.transform.localScale.x)
         {
             healthBar.GetComponent<Transform>().localScale = new Vector3(currentScale, 1, 1);
 
