@@ -46,9 +46,6 @@ public class Player : MonoBehaviour
         movement.x = Input.GetAxisRaw("Horizontal");
         movement.y = Input.GetAxisRaw("Vertical");
 
-        // Thrust is applied along the boat's own up axis, so forward follows its rotation.
-        rb.AddRelativeForce(Vector3.up * Input.GetAxisRaw("Vertical") * speed);
-
         //Sets max Speed
         if(rb.velocity.magnitude > maxSpeed)
         {
@@ -114,6 +111,8 @@ public class Player : MonoBehaviour
     private void FixedUpdate()
     {
         //Boat Movement
+        // Thrust is applied along the boat's own up axis, so forward follows its rotation.
+        rb.AddRelativeForce(Vector3.up * Input.GetAxisRaw("Vertical") * speed);
         rb.MoveRotation(rb.rotation + (-Input.GetAxisRaw("Horizontal") * turnSpeed));
     }
 

@@ -46,6 +46,12 @@ public class GameTests
         return GameObject.Find("Player").GetComponent<Player>();
     }
 
+    // Runs the boat's Update a second time each frame.
+    private class SecondFrame : MonoBehaviour
+    {
+        private void Update() => typeof(Player).GetMethod("Update", Private).Invoke(GetComponent<Player>(), null);
+    }
+
     private static GameObject Place(GameObject prefab, float x, float y) =>
         Object.Instantiate(prefab, new Vector3(x, y), Quaternion.identity);
 
@@ -115,6 +121,12 @@ public class GameTests
             Host.Command("wait 1");
             Assert.Equal((to.Item1, to.Item2), (boat.transform.position.x, boat.transform.position.y));
         }
+
+        // At twice the frame rate Update runs twice a physics step; the thrust still comes once a step.
+        boat.velocity = default;
+        boat.gameObject.AddComponent<SecondFrame>();
+        Host.Command("UpArrow 10");
+        Assert.Equal(10f, boat.velocity.magnitude, 2);
     }
 
     [Fact]
